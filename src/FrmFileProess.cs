@@ -80,22 +80,22 @@ namespace HwCloudLibrary
                 using (GetObjectResponse response = HwComClass.client.GetObject(request))
                 {
                     string destFile = HwComClass.filePath;
-                    // If a file already exists at the destination, nothing is written, but the
-                    // status below is still set to OK.
-                    if (!System.IO.File.Exists(destFile))
+                    // A file already at the destination is deleted first, then the object is written.
+                    if (System.IO.File.Exists(destFile))
                     {
-                        response.WriteResponseStreamToFile(destFile);
-                       
+                        System.IO.File.Delete(destFile);
                     }
+                    response.WriteResponseStreamToFile(destFile);
                     HwComClass.LerrorStr = "OK";
                     
                 }
-                this.Close();
             }
             catch (ObsException ex)
             {
                 HwComClass.LerrorStr = "错误代码：" + ex.ErrorCode.ToString() + " 错误消息：" + ex.ErrorMessage.ToString();
             }
+            // The form closes after a download whether it succeeded or failed.
+            this.Close();
         }
         
         private void FrmFileProess_Shown(object sender, EventArgs e)

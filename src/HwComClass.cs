@@ -217,7 +217,7 @@ namespace HwCloudLibrary
 		
 		public string DownMainFileProess(string path, string nsrshb,string flag) //文件保存路径,存放本地
 		{
-			
+			client = new ObsClient(AK, SK, endpoint);
 			string errorstr = "OK";
 			string  FileName = Path.GetFileName(path); 	//取文件名
 			
@@ -233,7 +233,8 @@ namespace HwCloudLibrary
 			{
 				objectName = nsrshb + "/backimg/" + FileName;
 			}
-			Option="1";
+			Option="2";
+			filePath=path;
 			FrmFileProess myform=new FrmFileProess();
 			myform.ShowDialog();
 			errorstr=LerrorStr;

@@ -90,4 +90,30 @@ public class ObsTests : IDisposable
 		Assert.False(File.Exists(a) || File.Exists(b));
 		Assert.True(File.Exists(c));
 	}
+
+	[Fact]
+	public void UpMainFileOfTenMegabytesGoesThroughTheWindow()
+	{
+		string file = Local("big.bak", 10 * 1024 * 1024);
+		Assert.Equal("OK", com.UpMainFile(file, Nsrsbh, "1"));
+		Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(bucket, Nsrsbh, "backdb", "big.bak")));
+	}
+
+	// The window must close on failure too, or ShowDialog never returns.
+	string DownMainFileProessWithin30s(string path)
+	{
+		Task<string> call = Task.Run(() => com.DownMainFileProess(path, Nsrsbh, "1"));
+		Assert.True(call.Wait(30000), "DownMainFileProess hangs");
+		return call.Result;
+	}
+
+	[Fact]
+	public void DownMainFileProessReplacesTheFileOrNamesNoSuchKey()
+	{
+		string stored = Stored("backdb", "d.bak", 3 * 1024 * 1024);
+		string path = Local("d.bak", 20);
+		Assert.Equal("OK", DownMainFileProessWithin30s(path));
+		Assert.Equal(File.ReadAllBytes(stored), File.ReadAllBytes(path));
+		Assert.StartsWith("错误代码：NoSuchKey ", DownMainFileProessWithin30s(Path.Combine(root, "e.bak")));
+	}
 }
