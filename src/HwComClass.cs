@@ -562,6 +562,7 @@ namespace HwCloudLibrary
 							
 							id=0;
 							St=sb2.TrimEnd('|').Split('|');
+							ggxh="";jldw="";wpsl="";wpdj=""; //每行货物先清空，没有的列不沿用上一行
 						
 						spmc=St[id];
 						

@@ -20,8 +20,8 @@ public class PdfTests
 		Assert.Equal(2, goods.Count);
 		Assert.Equal("{\"wpmch\":\"*纸制品*笔记本\",\"wpgg\":\"B5\",\"wpdw\":\"本\",\"wpsl\":\"20\",\"wpdj\":\"4.50\",\"wpje\":\"90.00\",\"wpshl\":\"9\",\"wpse\":\"8.10\"}",
 			goods[0].ToString(Formatting.None));
-		((JObject)goods[1]).Remove("wpgg");
-		Assert.Equal("{\"wpmch\":\"*信息技术服务*维护费\",\"wpdw\":\"次\",\"wpsl\":\"1\",\"wpdj\":\"500.00\",\"wpje\":\"500.00\",\"wpshl\":\"6\",\"wpse\":\"30.00\"}",
+		// A line without a spec keeps none of the line above's.
+		Assert.Equal("{\"wpmch\":\"*信息技术服务*维护费\",\"wpgg\":\"\",\"wpdw\":\"次\",\"wpsl\":\"1\",\"wpdj\":\"500.00\",\"wpje\":\"500.00\",\"wpshl\":\"6\",\"wpse\":\"30.00\"}",
 			goods[1].ToString(Formatting.None));
 	}
 
