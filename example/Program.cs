@@ -10,6 +10,7 @@ class Program
 	static void Main(string[] args)
 	{
 		HwComClass.endpoint = Environment.GetEnvironmentVariable("OBS_ENDPOINT") ?? HwComClass.endpoint;
+		HwComClass.baiduEndpoint = Environment.GetEnvironmentVariable("BAIDU_ENDPOINT") ?? HwComClass.baiduEndpoint;
 		object result = typeof(HwComClass).GetMethod(args[0]).Invoke(new HwComClass(), args.Skip(1).ToArray());
 		Console.WriteLine(result);
 	}

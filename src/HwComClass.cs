@@ -15,6 +15,7 @@ namespace HwCloudLibrary
 	public class HwComClass
 	{
 		static public string endpoint = "http://obs.cn-north-4.myhuaweicloud.com";
+		static public string baiduEndpoint = "https://aip.baidubce.com"; //百度AI 服务地址
 		static public string AK = "YOUR_ACCESS_KEY";
 		static public string SK = "YOUR_SECRET_KEY";
 		static public string bucketName = "sample-data-bucket";
@@ -757,7 +758,7 @@ namespace HwCloudLibrary
 		{
 			
 		    string strToken="";
-			string turl = "https://aip.baidubce.com/oauth/2.0/token?grant_type=client_credentials&client_id=" + appkey 
+			string turl = baiduEndpoint + "/oauth/2.0/token?grant_type=client_credentials&client_id=" + appkey 
 			+"&client_secret=" + secretkey;
 						
 			try
@@ -809,7 +810,7 @@ namespace HwCloudLibrary
 			string strError="";
 			
 			
-			string url="https://aip.baidubce.com/rest/2.0/ocr/v1/vat_invoice?access_token=" + strToken;
+			string url=baiduEndpoint + "/rest/2.0/ocr/v1/vat_invoice?access_token=" + strToken;
            
 
            Encoding  encoding = Encoding.Default;
@@ -866,7 +867,7 @@ namespace HwCloudLibrary
 				JArray CommodityType = null;
 				if(jsonObj2["CommodityType"].ToString()!="")
 				{
-				JArray.Parse(jsonObj2["CommodityType"].ToString());
+				CommodityType = JArray.Parse(jsonObj2["CommodityType"].ToString());
 				}
 				JArray CommodityUnit=JArray.Parse(jsonObj2["CommodityUnit"].ToString());
 				JArray CommodityNum=JArray.Parse(jsonObj2["CommodityNum"].ToString());
@@ -918,7 +919,7 @@ namespace HwCloudLibrary
 			string strToken=this.GetTokenBaiDu(appkey, secretkey);
 
 			//银行电子回单识别
-			string url="https://aip.baidubce.com/rest/2.0/solution/v1/iocr/recognise/finance";
+			string url=baiduEndpoint + "/rest/2.0/solution/v1/iocr/recognise/finance";
            
            	
 			string access_token=strToken;
@@ -971,7 +972,7 @@ namespace HwCloudLibrary
 			if (strError != "")
 			{
 	   		result="{";
-			result=result+"\"suess\":\"NO\",\"error\":\""+strError+"\"";
+			result=result+"\"suess\":\"NO\",\"error\":\""+strError+"\",";
 			} else
 			{
 			JObject jsonObj = JObject.Parse(result);
@@ -979,7 +980,7 @@ namespace HwCloudLibrary
 			
 			if (jsonObj["error_code"].ToString()!="0")
 			{
-				result=result+"\"suess\":\"NO\",\"error\":\""+strError+"\"";
+				result=result+"\"suess\":\"NO\",\"error\":\""+strError+"\",";
 			} else
 			{
 				JObject data=JObject.Parse(jsonObj["data"].ToString());
