@@ -14,7 +14,7 @@ namespace HwCloudLibrary
 {
 	public class HwComClass
 	{
-		static public string endpoint = "http://obs.cn-north-4.myhuaweicloud.com";
+		static public string endpoint = "https://obs.cn-north-4.myhuaweicloud.com";
 		static public string baiduEndpoint = "https://aip.baidubce.com"; //百度AI 服务地址
 		static public string AK = "YOUR_ACCESS_KEY";
 		static public string SK = "YOUR_SECRET_KEY";
