@@ -463,13 +463,13 @@ namespace HwCloudLibrary
 						if (m>=0)
 						{
 							m=sLine.IndexOf(":");
-							gfmc=sLine.Substring(m+1,60);
+							gfmc=sLine.Substring(m+1,Math.Min(60,sLine.Length-(m+1)));
 						}
 					}
 					m=sLine.IndexOf("纳税人识别号:");
 					if (m>=0)
 					{
-							gfsb=sLine.Substring(m+7,40);
+							gfsb=sLine.Substring(m+7,Math.Min(40,sLine.Length-(m+7)));
 					}
 					}
 					//取得项目的序号
@@ -571,7 +571,7 @@ namespace HwCloudLibrary
 						 wpse=St[id];
 						id=id-1;
 						wpslv = St[id];
-						wpslv=wpslv.Substring(0,wpslv.IndexOf("%"));
+						wpslv=wpslv.Replace("%",""); //免税等没有%的税率照原样
 						id=id-1;
 						wpje=St[id];
 						id=id-1;
@@ -692,6 +692,7 @@ namespace HwCloudLibrary
 			//取第一页并提取文本
 			PdfPageBase pbase = doc.Pages[0];
 			string strtmp = pbase.ExtractText();
+			doc.Close();
 
 
 			string Apath = Application.StartupPath;

@@ -12,6 +12,7 @@ public class PdfTests
 	[Fact]
 	public void ReadPdfGivesTheInvoiceFieldsAndEachGoodsLine()
 	{
+		// The buyer's name and number lines are short (no password area beside them); the second line is tax-exempt.
 		JObject fp = JObject.Parse(new HwComClass().ReadPdf(Pdf));
 		JArray goods = (JArray)fp["wpxxlist"];
 		fp.Remove("wpxxlist");
@@ -21,7 +22,7 @@ public class PdfTests
 		Assert.Equal("{\"wpmch\":\"*纸制品*笔记本\",\"wpgg\":\"B5\",\"wpdw\":\"本\",\"wpsl\":\"20\",\"wpdj\":\"4.50\",\"wpje\":\"90.00\",\"wpshl\":\"9\",\"wpse\":\"8.10\"}",
 			goods[0].ToString(Formatting.None));
 		// A line without a spec keeps none of the line above's.
-		Assert.Equal("{\"wpmch\":\"*信息技术服务*维护费\",\"wpgg\":\"\",\"wpdw\":\"次\",\"wpsl\":\"1\",\"wpdj\":\"500.00\",\"wpje\":\"500.00\",\"wpshl\":\"6\",\"wpse\":\"30.00\"}",
+		Assert.Equal("{\"wpmch\":\"*信息技术服务*维护费\",\"wpgg\":\"\",\"wpdw\":\"次\",\"wpsl\":\"1\",\"wpdj\":\"500.00\",\"wpje\":\"500.00\",\"wpshl\":\"免税\",\"wpse\":\"***\"}",
 			goods[1].ToString(Formatting.None));
 	}
 
