@@ -692,7 +692,6 @@ namespace HwCloudLibrary
 			//取第一页并提取文本
 			PdfPageBase pbase = doc.Pages[0];
 			string strtmp = pbase.ExtractText();
-			doc.Close();
 
 
 			string Apath = Application.StartupPath;
@@ -842,9 +841,9 @@ namespace HwCloudLibrary
 				strError=ex.Message.ToString();
 				
 			}
-           JObject jsonObj = JObject.Parse(result);
+           JObject jsonObj = (strError != "") ? new JObject() : JObject.Parse(result);
 		   result="{";
-           if (jsonObj["error_code"] != null)
+           if (strError != "" || jsonObj["error_code"] != null)
            {
            		result=result+"\"suess\":\"NO\"" ;
            }
@@ -899,7 +898,7 @@ namespace HwCloudLibrary
 					JObject CommodityTax2=JObject.Parse(CommodityTax[i].ToString());
 					
 					string shuilv=CommodityTaxRate2["word"].ToString();
-					shuilv=shuilv.Substring(0,shuilv.IndexOf("%"));
+					shuilv=shuilv.Replace("%","");
 					
 					Sresult=Sresult+"{\"wpmch\":\""+CommodityName2["word"].ToString()+"\",\"wpgg\":\""+spgg+"\",\"wpdw\":\""+CommodityUnit2["word"].ToString()+"\",\"wpsl\":\""+CommodityNum2["word"].ToString()+"\",\"wpdj\":\""+CommodityPrice2["word"].ToString()+"\",\"wpje\":\""+CommodityAmount2["word"].ToString()+"\",\"wpshl\":\""+shuilv+"\",\"wpse\":\""+CommodityTax2["word"].ToString()+"\"},";
 				}
@@ -981,7 +980,7 @@ namespace HwCloudLibrary
 			
 			if (jsonObj["error_code"].ToString()!="0")
 			{
-				result=result+"\"suess\":\"NO\",\"error\":\""+strError+"\",";
+				result=result+"\"suess\":\"NO\",\"error\":\""+jsonObj["error_msg"].ToString()+"\",";
 			} else
 			{
 				JObject data=JObject.Parse(jsonObj["data"].ToString());
