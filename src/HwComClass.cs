@@ -352,6 +352,7 @@ namespace HwCloudLibrary
 			//取第一页并提取文本
 			PdfPageBase pbase = doc.Pages[0];
 			string strtmp = pbase.ExtractText();
+			doc.Close();
 
 
 			string Apath = Application.StartupPath;
@@ -692,6 +693,7 @@ namespace HwCloudLibrary
 			//取第一页并提取文本
 			PdfPageBase pbase = doc.Pages[0];
 			string strtmp = pbase.ExtractText();
+			doc.Close();
 
 
 			string Apath = Application.StartupPath;

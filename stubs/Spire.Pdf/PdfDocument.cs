@@ -14,6 +14,11 @@ namespace Spire.Pdf
 		{
 			Pages = new PdfPageCollection(fileName);
 		}
+
+		public void Close()
+		{
+			Pages = null;
+		}
 	}
 
 	public class PdfPageCollection
