@@ -31,9 +31,7 @@ namespace HwCloudLibrary
 
                 #region 文件上传进度设置
                 request.ProgressType = ProgressTypeEnum.ByBytes;
-                // Progress fires once per 1,048,576 bytes, so a 5 MiB file raises about five
-                // updates.
-                request.ProgressInterval = (long)1024 * 1024; 
+                request.ProgressInterval = 1024 * 1024; 
                 request.UploadProgress += (sender, status) =>
                 {
                     progressBar1.Value = status.TransferPercentage;
@@ -70,7 +68,7 @@ namespace HwCloudLibrary
 
                 #region 文件下载进度设置
                 request.ProgressType = ProgressTypeEnum.ByBytes;
-                request.ProgressInterval = (long)1024 * 1024;
+                request.ProgressInterval = 1024 * 1024;
                 request.DownloadProgress += (sender, status) =>
                 {
                     progressBar1.Value = status.TransferPercentage;
