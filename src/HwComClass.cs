@@ -339,15 +339,13 @@ namespace HwCloudLibrary
 		public string ReadPdf(string PdfFile)
 		{
 
-			string arg_filepath = PdfFile;
-
 			string jsonfpxx="";
 			
 
 			PdfDocument doc = new PdfDocument();
 			//加载PDF文档
 			
-			doc.LoadFromFile(arg_filepath);
+			doc.LoadFromFile(PdfFile);
 
 			//取第一页并提取文本
 			PdfPageBase pbase = doc.Pages[0];
@@ -366,7 +364,6 @@ namespace HwCloudLibrary
 			w.Close();
 
 	
-			StringBuilder sb = new StringBuilder();
 			
 			string spmc="";
 			string ggxh="";
@@ -680,15 +677,13 @@ namespace HwCloudLibrary
 		public string GetFpxx(string PdfFile)
 		{
 
-			string arg_filepath = PdfFile;
-
 			string ReturnStr="";
 			
 
 			PdfDocument doc = new PdfDocument();
 			//加载PDF文档
 			
-			doc.LoadFromFile(arg_filepath);
+			doc.LoadFromFile(PdfFile);
 
 			//取第一页并提取文本
 			PdfPageBase pbase = doc.Pages[0];
@@ -707,7 +702,6 @@ namespace HwCloudLibrary
 			w.Close();
 
 	
-			StringBuilder sb = new StringBuilder();
 			
 			
 			
@@ -769,8 +763,7 @@ namespace HwCloudLibrary
 				req.Method="GET";  
 				using (HttpWebResponse response = (HttpWebResponse)req.GetResponse())
 				{
-					HttpWebResponse rep = (HttpWebResponse)req.GetResponse();
-					StreamReader sr = new StreamReader(rep.GetResponseStream(), Encoding.UTF8);
+					StreamReader sr = new StreamReader(response.GetResponseStream(), Encoding.UTF8);
 					string cc = sr.ReadToEnd();
 					sr.Close();
 					JObject jsonObj = JObject.Parse(cc);
