@@ -786,10 +786,10 @@ namespace HwCloudLibrary
             FileStream filestream = new FileStream(fileName, FileMode.Open);
             byte[] arr = new byte[filestream.Length];
             filestream.Read(arr, 0, (int)filestream.Length);
-            string baser64Str = Convert.ToBase64String(arr);
+            string base64Str = Convert.ToBase64String(arr);
             filestream.Close();
            
-            return baser64Str;
+            return base64Str;
 		}
 		
 		
