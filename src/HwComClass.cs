@@ -93,15 +93,14 @@ namespace HwCloudLibrary
 
 				using (GetObjectResponse response = client.GetObject(request))
 				{
-					string objKey = filepath;
 					 //删除
-					if (System.IO.File.Exists(objKey))
+					if (System.IO.File.Exists(filepath))
 					{
-						System.IO.File.Delete(objKey);
+						System.IO.File.Delete(filepath);
 					}
-					if (!System.IO.File.Exists(objKey))
+					if (!System.IO.File.Exists(filepath))
 					{
-						response.WriteResponseStreamToFile(objKey);
+						response.WriteResponseStreamToFile(filepath);
 					}
 				}
 			}
@@ -304,10 +303,7 @@ namespace HwCloudLibrary
 			{
 				path = nsrshb + "/backimg/" ;
 			}
-			string dir=filename;
-
-			
-			string[] Nsourcefile = dir.TrimEnd('|').Split('|');
+			string[] Nsourcefile = filename.TrimEnd('|').Split('|');
 			
 			
 			try
@@ -917,15 +913,13 @@ namespace HwCloudLibrary
 			string url=baiduEndpoint + "/rest/2.0/solution/v1/iocr/recognise/finance";
            
            	
-			string access_token=strToken;
-			string image = imgfilepath;
-			image =getFileBase64(image);
+			string image =getFileBase64(imgfilepath);
 			
 			string  templateSign = "bank_receipt";
 			
 
 			
-			string param = "access_token="+ access_token+"&templateSign="+templateSign+"&image=" + HttpUtility.UrlEncode(image) ;
+			string param = "access_token="+ strToken+"&templateSign="+templateSign+"&image=" + HttpUtility.UrlEncode(image) ;
 
            	HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
 			request.ContentType = "application/x-www-form-urlencoded";
